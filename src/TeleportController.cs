@@ -17,9 +17,9 @@ public class TeleportController : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter (Collider col) {
-			// Only fires when the player stands on an empty spot and playerTeleport is set;
+			// Only fires when the player stands upright on the tile and playerTeleport is set;
 			// clearing it prevents re-triggering on arrival.
-			if (col.CompareTag (tagCollision) && GameController.Instance.curentStay == Parts.Empty && GameController.Instance.playerTeleport) {
+			if (col.CompareTag (tagCollision) && GameController.Instance.curentStay == GameController.STAY.EVEN && GameController.Instance.playerTeleport) {
 					GameController.Instance.moveBlock = true;
 					GameController.Instance.playerTeleport = false;
 				BackgroundMusic.Play(1);
