@@ -139,7 +139,7 @@ public static class Level
         Run(FramesPerAction);
     }
 
-    static void Swipe(float dx, float dy)
+    public static void Swipe(float dx, float dy)
     {
         Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(200, 200) } };
         Run(1);

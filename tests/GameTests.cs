@@ -56,12 +56,17 @@ public class GameTests
     [Fact]
     public void FallsOffTheBoardHalfOffAndOnTheWeakTileEndTheGame()
     {
-        foreach (var fall in new[] { new[] { "down" }, new[] { "up", "right", "right" }, new[] { "left", "left" } })
+        Level.Swipe(0, -100);
+        Level.Run(40);
+        Assert.True(GameController.Instance.moveBlock);
+        Assert.False(HudShows("GameOver"));
+        Level.Run(40);
+        Assert.True(HudShows("GameOver"));
+        foreach (var fall in new[] { new[] { "up", "right", "right" }, new[] { "left", "left" } })
         {
             Play("restart");
             Play(fall);
             Assert.True(HudShows("GameOver"));
-            Assert.True(GameController.Instance.moveBlock);
             Assert.False(Level.block.activeSelf);
         }
         Assert.NotNull(Level.Tile('W').GetComponent<Rigidbody>());
@@ -171,8 +176,9 @@ public class GameTests
         Application.LoadLevel(1);
         Play("up");
         AssertAt(0, 1, -3);
-        Assert.True(Level.Tile('B').GetComponent<Animator>().GetBool("Start"));
-        Assert.True(Level.Tile('t').GetComponent<Animator>().GetBool("Start"));
+        var tiles = Level.Tile('S').transform.parent.GetComponentsInChildren<Animator>();
+        Assert.Equal(28, tiles.Length);
+        Assert.All(tiles, tile => Assert.True(tile.GetBool("Start")));
         Play("up");
         AssertAt(1.5f, 0.5f, -3);
     }

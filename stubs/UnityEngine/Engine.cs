@@ -41,8 +41,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public Component GetComponent(System.Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-
         // Calls the method of that name on every script of this object, as Unity's messages do.
         public void SendMessage(string methodName, object value = null)
         {
@@ -56,7 +54,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(System.Type type) => gameObject.GetComponent(type);
+        public Component GetComponent(System.Type type) => gameObject.components.FirstOrDefault(type.IsInstanceOfType);
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T[] GetComponentsInChildren<T>() =>
             transform.Tree().SelectMany(node => node.gameObject.components.OfType<T>()).ToArray();
