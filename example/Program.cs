@@ -22,7 +22,7 @@ public static class Level
     // A row of tiles along x (up) per line, a column along -z (right) per letter: S start, o tile,
     // F finish, W weak tile, s switch, B its bridge, T teleport, t its target.
     static readonly string[] map = { "WooSsoT", "oooooBo", "ooooooo", "oooFoot" };
-    public const int FramesPerAction = 90;
+    public const int FramesPerAction = 75;
 
     public static GameObject block;
     public static HUDController hud;

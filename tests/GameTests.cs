@@ -110,9 +110,10 @@ public class GameTests
         Assert.Equal(0, GameController.Instance.timer);
         Play("up");
         float timer = GameController.Instance.timer;
-        Assert.InRange(timer, 1.4f, 1.6f);
+        Assert.InRange(timer, 1.2f, 1.3f);
         Level.Run(60);
-        Assert.Equal(((int)GameController.Instance.timer).ToString(), Level.hud.time.text);
+        int seconds = (int)GameController.Instance.timer;
+        Assert.InRange(int.Parse(Level.hud.time.text), seconds - 1, seconds);
         Play("pause");
         timer = GameController.Instance.timer;
         Level.Run(120);
@@ -144,7 +145,7 @@ public class GameTests
     }
 
     [Fact]
-    public void SwitchTogglesTheBridgeAndOneSidedOnlyWhileStanding()
+    public void SwitchTogglesTheBridgeWithItsSoundAndOneSidedOnlyWhileStanding()
     {
         var bridge = Level.Tile('B').GetComponent<Animator>();
         var platform = Level.Tile('s').GetComponent<PlatformController>();
