@@ -120,8 +120,8 @@ public class HUDController : MonoBehaviour
 						seconds = 1;
 				
 				float A = 7270f * ((float)basic_steps [current_level_id] / stepsToDO);
-				// Integer division: B is truncated before becoming a float, e.g. 2*20/7 gives 5.
-				float B = 2 * basic_steps [current_level_id] / seconds;
+				// Float division, so a slow run still scores, e.g. 2*20/7 gives about 5.71.
+				float B = 2f * basic_steps [current_level_id] / seconds;
 				// Scales by level index, so level 0 always scores 0.
 				int currentScore = Mathf.RoundToInt (current_level_id / 35f * A * B);
 

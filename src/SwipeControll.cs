@@ -39,9 +39,10 @@ public class SwipeControll : MonoBehaviour
 												else
 														GameController.Instance.Move (GameController.MOVE_DIRECTION.DOWN);
 										}
-								// Re-anchoring at the current point lets one long drag produce
-								// several moves, one per dist travelled.
-								fingerStart = t.position;
+								// Re-anchoring at the current point once a move fires lets one long
+								// drag produce several moves, one per dist travelled.
+								if (x > dist || y > dist)
+										fingerStart = t.position;
 						}
 
 						if (t.phase == TouchPhase.Ended) {

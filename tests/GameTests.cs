@@ -50,6 +50,16 @@ public class GameTests
         AssertAt(0, 1, -4);
         Assert.Equal(3, GameController.Instance.movesNumber);
         Assert.Equal("3", Level.hud.steps.text);
+
+        // A slow drag moves once its whole way passes dist, not each frame's step.
+        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(200, 200) } };
+        for (int y = 220; y <= 300; y += 20)
+        {
+            Level.Run(1);
+            Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(200, y) } };
+        }
+        Level.Run(Level.FramesPerAction);
+        AssertAt(1.5f, 0.5f, -4);
     }
 
     [Fact]
@@ -90,6 +100,11 @@ public class GameTests
         Assert.StartsWith("Score: ", Level.hud.score_text.text);
         Assert.Equal(3, LevelController.GetLevelData(1, 1));
         Assert.Equal(7478, LevelController.GetLevelData(1, 2));
+
+        Play("restart", "up");
+        Level.Run(900);
+        Play("up");
+        Assert.Equal("Score: 499", Level.hud.score_text.text);
     }
 
     [Fact]
