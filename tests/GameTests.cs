@@ -52,8 +52,8 @@ public class GameTests
         Assert.Equal("3", Level.hud.steps.text);
 
         // A slow drag moves once its whole way passes dist, not each frame's step.
-        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(200, 200) } };
-        for (int y = 220; y <= 300; y += 20)
+        Level.Swipe(0, 20);
+        for (int y = 240; y <= 300; y += 20)
         {
             Level.Run(1);
             Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(200, y) } };
