@@ -27,7 +27,7 @@ public class SwipeControll : MonoBehaviour
 								y = Mathf.Abs (fingerStart.y - fingerEnd.y);
 								// A swipe fires once movement exceeds dist pixels on either axis;
 								// the larger axis picks the direction.
-								if (x > dist || y > dist)
+								if (x > dist || y > dist) {
 										if (x > y) {
 												if (fingerEnd.x - fingerStart.x > 0)
 														GameController.Instance.Move (GameController.MOVE_DIRECTION.RIGHT);
@@ -39,10 +39,10 @@ public class SwipeControll : MonoBehaviour
 												else
 														GameController.Instance.Move (GameController.MOVE_DIRECTION.DOWN);
 										}
-								// Re-anchoring at the current point once a move fires lets one long
-								// drag produce several moves, one per dist travelled.
-								if (x > dist || y > dist)
+										// Re-anchoring at the current point once a move fires lets one long
+										// drag produce several moves, one per dist travelled.
 										fingerStart = t.position;
+								}
 						}
 
 						if (t.phase == TouchPhase.Ended) {
