@@ -52,27 +52,27 @@ public class HUDController : MonoBehaviour
 
 		void SetStars(int stars,int current_level_id){
 		// Example for a base of 20: 3 stars up to 20 steps, 2 up to 23, 1 up to 26, none beyond.
-		int stepsToDO = GameController.Instance.movesNumber+1;
+		int stepsTaken = GameController.Instance.movesNumber+1;
 		int secondStars = ((basic_steps [current_level_id] + Mathf.CeilToInt (basic_steps [current_level_id] * .15f)));
 		int thirdStars = ((basic_steps [current_level_id] + Mathf.CeilToInt (basic_steps [current_level_id] * .3f)));
-		if(basic_steps[current_level_id] >= stepsToDO){
+		if(basic_steps[current_level_id] >= stepsTaken){
 			// Stored stars only ever rise; a worse run shows fewer stars without lowering the
 			// record.
 			if(stars < 3){
 				LevelController.SetLevelData (current_level_id,3,1);
 			}
 			starImage.sprite = this.stars[3];
-		}else if(basic_steps[current_level_id] < stepsToDO && secondStars >= stepsToDO){
+		}else if(basic_steps[current_level_id] < stepsTaken && secondStars >= stepsTaken){
 			if(stars < 2){
 				LevelController.SetLevelData (current_level_id,2,1);
 			}
 			starImage.sprite = this.stars[2];
-		}else if(secondStars < stepsToDO && thirdStars >= stepsToDO){
+		}else if(secondStars < stepsTaken && thirdStars >= stepsTaken){
 			if(stars < 1){
 			LevelController.SetLevelData (current_level_id,1,1);
 			}
 			starImage.sprite = this.stars[1];
-		}else if(thirdStars  < stepsToDO){
+		}else if(thirdStars  < stepsTaken){
 			starImage.sprite = this.stars[0];
 		}
 
@@ -113,17 +113,17 @@ public class HUDController : MonoBehaviour
 						PlayerPrefs.Save ();
 				}
 
-				int stepsToDO = GameController.Instance.movesNumber+1;
+				int stepsTaken = GameController.Instance.movesNumber+1;
 				int seconds = System.Convert.ToInt32 (time.text);
 				// Guards the division below against zero seconds.
 				if (seconds == 0)
 						seconds = 1;
 				
-				float A = 7270f * ((float)basic_steps [current_level_id] / stepsToDO);
+				float stepsFactor = 7270f * ((float)basic_steps [current_level_id] / stepsTaken);
 				// Float division, so a slow run still scores, e.g. 2*20/7 gives about 5.71.
-				float B = 2f * basic_steps [current_level_id] / seconds;
+				float timeFactor = 2f * basic_steps [current_level_id] / seconds;
 				// Scales by level index, so level 0 always scores 0.
-				int currentScore = Mathf.RoundToInt (current_level_id / 35f * A * B);
+				int currentScore = Mathf.RoundToInt (current_level_id / 35f * stepsFactor * timeFactor);
 
 				int recordScore = LevelController.GetLevelData (current_level_id,2);
 
