@@ -9,7 +9,7 @@ public class CubeController : MonoBehaviour
 
 	private Vector3 startPosition;
 	private Transform myTransform;
-	private Vector3 posBlock = new Vector3();
+	private Vector3 pivot = new Vector3();
 
 	private int direction; 
 	private int platforms;
@@ -129,17 +129,17 @@ public class CubeController : MonoBehaviour
 		float axis_x = Mathf.Abs(direction)==2 ? 1 : 0 ;
 		float axis_y = Mathf.Abs(direction)==1 ? 1 : 0 ;
 		// Rolls at 700 degrees per second times speed. Direction ≤ 0 rotates positively.
-		float force = direction<=0 ? dt *700 :  -dt *700;
+		float angle = direction<=0 ? dt *700 :  -dt *700;
         
-		myTransform.RotateAround (posBlock,new Vector3(axis_x,0,axis_y), force);
+		myTransform.RotateAround (pivot,new Vector3(axis_x,0,axis_y), angle);
 
-		RotateAngle += force;	
+		RotateAngle += angle;	
 
 		// Trims the overshoot so each roll is exactly 90 degrees. For example, at RotateAngle 93
 		// with direction -1 it rotates back by 90-93 = -3.
 		if(Mathf.Abs(RotateAngle) > 90)
 		{
-			myTransform.RotateAround (posBlock,new Vector3(axis_x,0,axis_y),  direction <= 0 ?  90 - RotateAngle:  -(RotateAngle + 90));
+			myTransform.RotateAround (pivot,new Vector3(axis_x,0,axis_y),  direction <= 0 ?  90 - RotateAngle:  -(RotateAngle + 90));
 			StopMove ();
 		}
 		
@@ -151,8 +151,8 @@ public class CubeController : MonoBehaviour
 		// This is zeroed so that the triggers entered during this roll count the platforms under
 		// the cube.
 		platforms = 0;
-		posBlock = myTransform.position;
-		posBlock.y = 0;
+		pivot = myTransform.position;
+		pivot.y = 0;
 		float lengthPos = 0.5f;
 		
 		// In typePos 1 the pivot is 0.5 from the centre. Rolling a 2 along x or a 3 along z uses a
@@ -175,12 +175,12 @@ public class CubeController : MonoBehaviour
         
 		if(Mathf.Abs(direction)==1)
 		{
-			posBlock.x += direction <= 0 ? -lengthPos : lengthPos;
+			pivot.x += direction <= 0 ? -lengthPos : lengthPos;
 		}
 		
 		if(Mathf.Abs(direction) == 2)
 		{
-			posBlock.z += direction >= 0 ? -lengthPos : lengthPos;
+			pivot.z += direction >= 0 ? -lengthPos : lengthPos;
 		}
 
 		// PlatformController reads this, and it is EVEN only when typePos is 1.
