@@ -9,7 +9,7 @@ public class StartPlatforms : MonoBehaviour
 		Animator[] elements;
 		float timer;
 		int allCount;
-		bool animate;
+		bool allStarted;
 		public float startOffset = .01f;
 
 		void Start ()
@@ -20,7 +20,7 @@ public class StartPlatforms : MonoBehaviour
 		// Update is called once per frame
 		public void Update ()
 		{
-				if (!animate) {
+				if (!allStarted) {
 						GameController.Instance.moveBlock = true;
 						if (timer < startOffset) 
 								timer += Time.deltaTime;
@@ -35,7 +35,7 @@ public class StartPlatforms : MonoBehaviour
 								} else {
 										// Latches so moveBlock is released once and the component
 										// stops touching it afterwards.
-										animate = true;
+										allStarted = true;
 										GameController.Instance.moveBlock = false;
 								}
 								timer = 0;
